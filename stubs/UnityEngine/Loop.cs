@@ -30,7 +30,7 @@ public static class Loop {
 	private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 	private static readonly List<Coroutine> coroutines = new List<Coroutine>();
 	private static int frame;
-	private static string lastError;
+	private static readonly HashSet<string> reported = new HashSet<string>();
 
 	/// <summary>Back to an empty engine: no objects, scenes, prefabs, records or time.</summary>
 	public static void Reset() {
@@ -132,6 +132,7 @@ public static class Loop {
 		Application.loadedLevelName = name;
 		Application.loadedLevel = sceneNames.IndexOf(name);
 		Time.timeSinceLevelLoad = 0;
+		reported.Clear();
 		Action build;
 		if (scenes.TryGetValue(name, out build)) build();
 		else Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
@@ -165,11 +166,10 @@ public static class Loop {
 		} catch (Exception e) { c.done = true; Report(e); }
 	}
 
-	/// <summary>Prints a script's exception as Unity's console does, once while it repeats.</summary>
+	/// <summary>Prints a script's exception as Unity's console does, once a scene.</summary>
 	private static void Report(Exception e) {
 		var text = e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace?.Split('\n')[0];
-		if (text != lastError) Console.Error.WriteLine(text);
-		lastError = text;
+		if (reported.Add(text)) Console.Error.WriteLine(text);
 	}
 
 	private static readonly System.Type[] assetTypes = { typeof(Texture), typeof(GUIStyle), typeof(GUISkin), typeof(AudioClip), typeof(Material), typeof(GameObject) };
