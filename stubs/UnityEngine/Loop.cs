@@ -82,16 +82,17 @@ public static class Loop {
 
 	public static void Run(int frames) { for (int i = 0; i < frames; i++) Frame(); }
 
-	/// <summary>Runs half a second of frames, then on until downloads and level loads are done.</summary>
+	/// <summary>Runs half a second of frames, then on until downloads and level loads have been
+	/// done for a few frames.</summary>
 	public static void Settle() {
 		Run(25);
 		var end = DateTime.Now.AddSeconds(10);
-		while ((WWW.pending.Exists(w => !w.isDone) || pendingLevel != null) && DateTime.Now < end) {
-			Thread.Sleep(1);
+		for (int quiet = 0; quiet < 5 && DateTime.Now < end; ) {
+			WWW.pending.RemoveAll(w => w.isDone);
+			quiet = WWW.pending.Count > 0 || pendingLevel != null ? 0 : quiet + 1;
+			if (quiet == 0) Thread.Sleep(1);
 			Frame();
 		}
-		WWW.pending.RemoveAll(w => w.isDone);
-		Run(2);
 	}
 
 	/// <summary>A click at virtual GUI coordinates (800 x 500, y down): press, then release.</summary>
