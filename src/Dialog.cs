@@ -7,16 +7,21 @@ using UnityEngine;
 /// </summary>
 [System.Serializable]
 public class Dialog : MonoBehaviour {
-	//name of the message shown, null when none
+	//name of the message shown, null when none, and the scene that shows it
 	private static string current;
+	private static string scene;
 
 	public static IEnumerator ShowDialog(string name) {
 		current = name;
+		scene = Application.loadedLevelName;
 		while(current != null) yield return null;
 	}
 
 	public virtual void OnGUI() {
+		//a dialog asked for by a scene that has been left is dropped
+		if(scene != Application.loadedLevelName) current = null;
 		if(current == null) return;
+		GUI.depth = -1;
 		MyUtils.Resize();
 		GUI.DrawTexture(new Rect(-100, 0, MyUtils.w + 200, MyUtils.h), Global.global.pauseOpacity);
 		GUI.Label(new Rect(200, 191.6f, 400, 38), Language.localizedGlobalText(current), Global.global.gtScoreStyle);

@@ -51,6 +51,7 @@ public class Global : MonoBehaviour {
 
    public virtual void OnGUI() {
       if ( loading ) {
+         GUI.depth = -1;
          MyUtils.Resize();
          GUI.Label( new Rect(325, 230, 150, 38), Language.localizedGlobalText("loading"), gtScoreStyle );
       }

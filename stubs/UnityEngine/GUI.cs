@@ -8,6 +8,8 @@ public static class GUI {
 	public static Matrix4x4 matrix;
 	public static Color color = Color.white;
 	public static GUISkin skin;
+	/// <summary>The running script's depth: lower depths are drawn on top.</summary>
+	public static int depth;
 	internal static string typed;
 
 	public static void DrawTexture(Rect rect, Texture image) { Loop.Draw("Texture", image ? image.name : "", rect); }

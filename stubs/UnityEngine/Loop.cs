@@ -69,7 +69,14 @@ public static class Loop {
 		coroutines.RemoveAll(c => c.done);
 		drawn.Clear();
 		Event.current = Input.frameEvent ?? new Event { type = EventType.Repaint };
-		foreach (var b in behaviours) if (Alive(b)) Call(b, "OnGUI");
+		var layers = new List<KeyValuePair<int, Drawn[]>>();
+		foreach (var b in behaviours) if (Alive(b)) {
+			GUI.depth = 0;
+			Call(b, "OnGUI");
+			layers.Add(new KeyValuePair<int, Drawn[]>(GUI.depth, drawn.ToArray()));
+			drawn.Clear();
+		}
+		drawn.AddRange(layers.OrderByDescending(l => l.Key).SelectMany(l => l.Value));
 		Event.current = null;
 		Input.keys.Clear();
 		Input.down = false;
