@@ -14,7 +14,7 @@ public class MyGPG : MonoBehaviour
 public static bool ok;
 public static string id = "";
 public static string myidtoken = "";
-//server game ids of the match: match is the player's, match2 the other
+//the two server game ids of the match, in the order of its Data
 public static string match = "";
 public static string match2 = "";
 public static TurnBasedMatch myMatch;
