@@ -54,12 +54,12 @@ public class LevelList : MonoBehaviour {
       if ( Input.GetMouseButtonDown(0) ) {
          startOffset = offset;
          // Mouse y grows upward, so dragging up raises offset and moves the rows up.
-         startY = Input.mousePosition.y / MyUtils.h * Screen.height;
+         startY = Input.mousePosition.y * MyUtils.h / Screen.height;
       }
       if ( Input.GetMouseButton(0) ) {
          // currentOffset keeps its last value after release. OnGUI uses it to tell a tap (under 5)
          // from a drag.
-         currentOffset = Input.mousePosition.y / MyUtils.h * Screen.height - startY;
+         currentOffset = Input.mousePosition.y * MyUtils.h / Screen.height - startY;
          offset = startOffset + currentOffset;
       }
       //max offset

@@ -115,7 +115,12 @@ public class MatchMenu : MonoBehaviour {
             Debug.Log(www.text);
 
             //xmlLoad
-            xmlDoc.LoadXml(www.text);
+            // A failed request or an error page that is not XML is reported as no connection.
+            try { xmlDoc.LoadXml(www.text); } catch (XmlException) { internet_ok = false; }
+            if ( !internet_ok ) {
+               StartCoroutine(errMan());
+               yield break;
+            }
 
             // Create a new node.
             XmlNodeList node = null;
@@ -153,7 +158,7 @@ public class MatchMenu : MonoBehaviour {
                   0
                );
                opponent = n.Attributes["opponent"].Value;
-               if ( !Single.TryParse( n.Attributes["time"].Value, out opponentTime )   )
+               if ( !Single.TryParse( n.Attributes["time"].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out opponentTime )   )
                   opponentTime = 0;
             }
 
@@ -176,7 +181,11 @@ public class MatchMenu : MonoBehaviour {
                Debug.Log(www.text);
 
                //xmlLoad
-               xmlDoc.LoadXml(www.text);
+               try { xmlDoc.LoadXml(www.text); } catch (XmlException) { internet_ok = false; }
+               if ( !internet_ok ) {
+                  StartCoroutine(errMan());
+                  yield break;
+               }
 
                // Create a new node.
                node = null;
@@ -188,7 +197,7 @@ public class MatchMenu : MonoBehaviour {
                node = root.SelectNodes(query);
                foreach ( XmlNode n2 in node ) {
                   opponent2 = n2.Attributes["opponent"].Value;
-                  if ( !Single.TryParse( n2.Attributes["time"].Value, out opponentTime2 )   )
+                  if ( !Single.TryParse( n2.Attributes["time"].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out opponentTime2 )   )
                      opponentTime2 = 0;
 
                   // && binds tighter than ||, so there are two cases. When opponentid is my id,

@@ -18,7 +18,7 @@ private int old_played = -1;
 private AudioSource source;
 
 //start noise 
-private int rN;
+private int rN = 1;
 //end
 
 public virtual void  Awake (){
@@ -40,7 +40,7 @@ public virtual void  Awake (){
 }
 
 public virtual void Update(){
-	// Each time the source stops, a random clip and a new rN in 0 to 99 are picked; an empty songs
+	// Each time the source stops, a random clip and a new rN in 1 to 99 are picked; an empty songs
 	// array leaves silence.
 	if(source.isPlaying == false && songs.Length > 0) {
 		var played = Random.Range(0, songs.Length);
@@ -48,7 +48,7 @@ public virtual void Update(){
 		source.Play();
 		old_played = played;
 		//new rand added
-		rN = Random.Range(0,100);
+		rN = Random.Range(1,100);
 		//end
 	}
 }

@@ -41,14 +41,15 @@ public class OnlineLevel {
 	
 	/// <summary>
 	/// Called every frame while the card is visible; the request starts once and the texture is
-	/// filled only once, after it completes.
+	/// filled only once, after it completes; the request is then disposed.
 	/// </summary>
 	public virtual void urlToImage () {
 		if(www==null)
 			www = new WWW(imageurl);
-		if(www.isDone && !imageLoaded) {
+		if(!imageLoaded && www.isDone) {
 			Debug.Log("image " + imageurl + " level " + levelName);
 			www.LoadImageIntoTexture( image );
+			www.Dispose();
 			imageLoaded = true;
 		}
 	}

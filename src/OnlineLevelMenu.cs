@@ -79,7 +79,12 @@ public class OnlineLevelMenu : MonoBehaviour {
 				yield return www;
 				MyGPG.asa = www.text;
 				Debug.Log(www.text);
-				xmlDoc.LoadXml(www.text);
+				// A failed request or an error page that is not XML is reported as no connection.
+				try { xmlDoc.LoadXml(www.text); } catch (XmlException) { internet_ok = false; }
+				if(!internet_ok) {
+					StartCoroutine( errMan() );
+					yield break;
+				}
 				XmlNodeList node = null;
 				root = xmlDoc.DocumentElement;
 				string query = "descendant::level";
@@ -93,7 +98,7 @@ public class OnlineLevelMenu : MonoBehaviour {
 					if(!int.TryParse(n.Attributes["liked"].Value, out liked))
 						liked = 0;
 					float bt;
-					if(!float.TryParse(n.Attributes["besttime"].Value, out bt))
+					if(!float.TryParse(n.Attributes["besttime"].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out bt))
 						bt = 0;
 					int mine;
 					if(!int.TryParse(n.Attributes["mine"].Value, out mine))

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using GooglePlayGames;
@@ -11,6 +12,7 @@ using Xunit;
 public abstract class GameTest : IDisposable {
 	private static int nextPort = 18090;
 	private GameServer server;
+	private readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
 	protected GameTest() {
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid());
@@ -25,9 +27,9 @@ public abstract class GameTest : IDisposable {
 		Global.serverUrl = "http://localhost:1/";
 	}
 
-	protected void StartServer() {
+	protected void StartServer(string dataFile = null) {
 		int port = nextPort++;
-		server = new GameServer(port, Path.Combine(AppContext.BaseDirectory, "data.xml"));
+		server = new GameServer(port, dataFile ?? Path.Combine(AppContext.BaseDirectory, "data.xml"));
 		Global.serverUrl = "http://localhost:" + port + "/";
 	}
 
@@ -51,6 +53,7 @@ public abstract class GameTest : IDisposable {
 
 	public void Dispose() {
 		if (server != null) server.Stop();
+		CultureInfo.CurrentCulture = culture;
 		Directory.Delete(Application.persistentDataPath, true);
 	}
 }

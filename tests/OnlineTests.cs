@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi.Multiplayer;
@@ -112,7 +114,25 @@ public class OnlineTests : GameTest {
 	}
 
 	[Fact]
+	public void AServerErrorShowsNoConnectionInTheBrowserAndTheMatch() {
+		var data = Path.Combine(Application.persistentDataPath, "nameless.xml");
+		File.WriteAllText(data, "<data><level id=\"1\" /><game id=\"1\" level=\"1\" /></data>");
+		StartServer(data);
+		OpenOnlineLevels();
+		Assert.True(Shows("No connection to the server."));
+		Click(400, 290);
+		Assert.Equal("menuOnline", Application.loadedLevelName);
+		Assert.False(Global.global.loading);
+		Click(610, 250);
+		Assert.True(Shows("No connection to the server."));
+		Click(400, 290);
+		Assert.Equal("Menu", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void TheMatchShowsTheOpponentAndResigningRecordsALoss() {
+		// Comma decimals on the device; the server's times have dot decimals.
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		StartServer();
 		Game.Start();
 		Click(557, 330);

@@ -89,6 +89,8 @@ public class UtilsTests : GameTest {
 		var second = new GameObject("Music") { tag = "Music" };
 		second.AddComponent<AudioSource>();
 		second.AddComponent<Music>();
+		// The audio thread may filter before the first Update.
+		second.GetComponent<Music>().OnAudioFilterRead(new float[4], 2);
 		Open("help");
 		Assert.Same(music, GameObject.FindGameObjectsWithTag("Music").Single().GetComponent<Music>());
 		music.songs = new[] { new AudioClip { name = "short", length = 0.1f } };

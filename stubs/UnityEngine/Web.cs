@@ -18,7 +18,7 @@ public class WWWForm {
 }
 
 /// <summary>A GET, or a POST of a form, that runs while the frames go on.</summary>
-public class WWW {
+public class WWW : IDisposable {
 	private static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false });
 	internal static readonly List<WWW> pending = new List<WWW>();
 	private readonly Task<byte[]> task;
@@ -49,6 +49,9 @@ public class WWW {
 
 	/// <summary>The picture itself is not decoded; the texture takes the image's file name.</summary>
 	public void LoadImageIntoTexture(Texture2D texture) { texture.name = Path.GetFileName(new Uri(url).AbsolutePath); }
+
+	/// <summary>The reply is already read into memory; nothing else is held.</summary>
+	public void Dispose() {}
 }
 
 public static class PlayerPrefs {
