@@ -118,7 +118,7 @@ public class OnlineLevelMenu : MonoBehaviour {
 		Global.global.loading = false;
 	}
 	
-	public new void Update () {
+	public void Update () {
 		if(!internet_ok || !MyGPG.ok)
 			return;
 		
@@ -178,7 +178,7 @@ public class OnlineLevelMenu : MonoBehaviour {
 		}
 	}
 	
-	public new void OnGUI () {
+	public void OnGUI () {
 		
 		MyUtils.Resize();
 		
@@ -338,5 +338,5 @@ public class OnlineLevelMenu : MonoBehaviour {
 		}
 	}
 	
-	public new void Main(){}
+	public void Main(){}
 }

@@ -10,18 +10,18 @@ public class OnlineLevelSearch : MonoBehaviour {
 	
 	private Global global;
 	
-	public new void Start () { 
+	public void Start () { 
 		global = Global.global;
 	}
 	
-	public new void Update () {	
+	public void Update () {	
 		if(Input.GetKeyDown("escape")) {
 			SoundMan.Play(global.menuClick);
 			Back();
 		}
 	}
 	
-	public new  void OnGUI () {
+	public void OnGUI () {
 		
 		MyUtils.Resize();
 		
@@ -132,5 +132,5 @@ public class OnlineLevelSearch : MonoBehaviour {
 		else return false;
 	}
 	
-	public new void Main(){}
+	public void Main(){}
 }
