@@ -25,8 +25,7 @@ public class Menu : MonoBehaviour {
       //alpha
       var c = GUI.color;
       // Starts fully transparent. OnGUI raises alpha during the fade.
-      int a = 0;
-      c.a = a;
+      c.a = 0;
       GUI.color = c;
 
       //rate show alert first time
@@ -62,16 +61,13 @@ public class Menu : MonoBehaviour {
       if ( Time.timeSinceLevelLoad < dissolveTime ) {
          // Alpha rises linearly, e.g. 0.15 s into a 0.3 s fade gives 0.5. After the fade it stays
          // at 1.
-         var al = Time.timeSinceLevelLoad / dissolveTime;
          var cc = GUI.color;
-         var aa = al;
-         cc.a = aa;
+         cc.a = Time.timeSinceLevelLoad / dissolveTime;
          GUI.color = cc;
       }
       else {
-         int a = 1;
          var c = GUI.color;
-         c.a = a;
+         c.a = 1;
          GUI.color = c;
       }
        //backgroundMenu

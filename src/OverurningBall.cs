@@ -6,14 +6,14 @@ public class OverurningBall : MonoBehaviour {
 	public GameObject explosionFX;
 	public Rigidbody rbd;
 	
-	public new void Start () {
+	public void Start () {
 		rbd = GetComponent<Rigidbody>();
 	}
 	
-	public new void FixedUpdate () {
+	public void FixedUpdate () {
 		// Holds the ball on the z = 0 plane every physics step.
 		rbd.position = new Vector3 (rbd.position.x, rbd.position.y, 
-		(float) 0);
+		0);
 		RaycastHit hit = new RaycastHit();
 		// The ray reaches one step of movement plus the radius ahead, so a hit is found before the
 		// next move would pass into the object.
@@ -41,5 +41,5 @@ public class OverurningBall : MonoBehaviour {
 		rbd.position += transform.forward * speed;
 	}
 	
-	public new void Main(){}
+	public void Main(){}
 }
