@@ -111,7 +111,7 @@ public class MatchMenu : MonoBehaviour {
             yield return www;
 
             //debug
-            MyGPG.asa = www.text;
+            MyGPG.lastReply = www.text;
             Debug.Log(www.text);
 
             //xmlLoad
@@ -177,7 +177,7 @@ public class MatchMenu : MonoBehaviour {
                yield return www;
 
                //debug
-               MyGPG.asa = www.text;
+               MyGPG.lastReply = www.text;
                Debug.Log(www.text);
 
                //xmlLoad

@@ -19,7 +19,7 @@ public static string match = "";
 public static string match2 = "";
 public static TurnBasedMatch myMatch;
 //last server reply, for debugging
-public static string asa = "";
+public static string lastReply = "";
 
 public virtual void  Awake (){
 	PlayGamesPlatform.Activate();

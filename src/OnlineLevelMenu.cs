@@ -77,7 +77,7 @@ public class OnlineLevelMenu : MonoBehaviour {
 				form.AddField("token", Encryptation.Encrypt(MyGPG.myidtoken));
 				WWW www = new WWW(Global.serverUrl+"levelList.php", form);
 				yield return www;
-				MyGPG.asa = www.text;
+				MyGPG.lastReply = www.text;
 				Debug.Log(www.text);
 				// A failed request or an error page that is not XML is reported as no connection.
 				try { xmlDoc.LoadXml(www.text); } catch (XmlException) { internet_ok = false; }
